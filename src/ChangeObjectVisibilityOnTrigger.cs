@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows its own and all child renderers when a listed trigger fires, optionally hiding them at
-/// start.
+/// Gives its own and all child renderers the visibility makeVisible names when a listed trigger
+/// fires, optionally hiding them at start.
 /// </summary>
 public class ChangeObjectVisibilityOnTrigger : MonoBehaviour
 {
@@ -10,7 +10,7 @@ public class ChangeObjectVisibilityOnTrigger : MonoBehaviour
     public GameObject[] reactToTriggers;
     public bool makeInvisibleInitially = true;
     /// <summary>
-    /// Not read anywhere here; activation always makes renderers visible.
+    /// The visibility the renderers get when a listed trigger fires.
     /// </summary>
     public bool makeVisible = true;
 
@@ -51,16 +51,16 @@ public class ChangeObjectVisibilityOnTrigger : MonoBehaviour
         {
             if (reactToTriggers[i] == activatedTrigger)
             {
-                // Re-enabling already visible renderers is harmless, so repeated triggers need no
-                // guard.
+                // Setting the visibility the renderers already have is harmless, so repeated
+                // triggers need no guard.
                 foreach (MeshRenderer mrRenderer in _meshRendererComponents)
                 {
-                    mrRenderer.enabled = true;
+                    mrRenderer.enabled = makeVisible;
                 }
 
                 foreach (SkinnedMeshRenderer smrRenderer in _skinnedMeshRendererComponents)
                 {
-                    smrRenderer.enabled = true;
+                    smrRenderer.enabled = makeVisible;
                 }
             }
         }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Global publish/subscribe hub delivering events through SendMessage by method name. Subscriptions
-/// are never removed automatically, so destroyed components stay registered unless they
-/// unsubscribe.
+/// are never removed automatically; destroyed components stay registered unless they unsubscribe,
+/// and casting an event passes over them.
 /// </summary>
 static class EventMessenger 
 {
@@ -103,6 +103,7 @@ static class EventMessenger
 			// cast, since that changes the dictionary during the foreach and throws.
 			foreach (KeyValuePair<Component,string> keyValuePair in _subscribers[eventname])
 			{
+				if (keyValuePair.Key == null) continue;
 				// Send message to Subscriber of current KeyValue pair.
 				keyValuePair.Key.SendMessage(keyValuePair.Value,SendMessageOptions.DontRequireReceiver);
 			}
@@ -131,6 +132,7 @@ static class EventMessenger
 		{
 			foreach (KeyValuePair<Component,string> keyValuePair in _subscribers[eventname])
 			{
+				if (keyValuePair.Key == null) continue;
 				// Send message to Subscriber of current KeyValue pair.
 				keyValuePair.Key.SendMessage(keyValuePair.Value,parameters, SendMessageOptions.DontRequireReceiver);
 			}

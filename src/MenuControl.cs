@@ -152,13 +152,16 @@ public class MenuControl : MonoBehaviour
 	
 	void Execute()
 	{
-		// Button 0 starts the game and button 1 quits. Any other index only plays the enter sound.
+		// Button 0 starts the game, button 1 quits and button 2 shows the presentation sheets.
 		switch (_selectedButton) {
 		case 0:
 			StartGame();
 			break;
 		case 1:
             Application.Quit();
+			break;
+		case 2:
+			FadeOutMenu();
 			break;
 		default:
 			break;

@@ -31,6 +31,7 @@ public class MusicController : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		EventMessenger.Subscribe(this, EventTypes.CTRL_MOVE_CHANGELEVEL, "OnChangeLevel");
+		EventMessenger.Subscribe(this, EventTypes.INTR_FIRSTQUAKE, "PlayHorrorAccent");
 	}
 
 	/// <summary>

@@ -27,8 +27,7 @@ public class TweenMovementOnTrigger : MonoBehaviour
 
         if (pathNodes.Length <= 0 || pathNodes == null)
         {
-            // Message names animationToPlay but this check is about pathNodes.
-            Debug.LogError("animationToPlay not set properly!");
+            Debug.LogError("pathNodes not set properly!");
         }
 
         EventMessenger.Subscribe(this, EventTypes.TRIG_ACTIVATED, "OnTriggerActivated");
