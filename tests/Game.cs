@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine keeps one world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the example's scenes as the program does, and keeps what the engine's console printed.
+/// </summary>
+static class Game
+{
+	public static StringWriter Log = new StringWriter();
+
+	public static void Load(string scene)
+	{
+		Reset();
+		Host.LoadScene(scene);
+	}
+
+	public static void Reset()
+	{
+		Log = new StringWriter();
+		Console.SetOut(Log);
+		Host.Reset();
+		Host.AddScene("MainMenu", Scenes.MainMenu);
+		Host.AddScene("EndScene", Scenes.EndScene);
+		Host.AddScene("BedLevel", BedLevel.Build);
+	}
+
+	/// <summary>Holds the axes (others at rest), presses the names on the first frame, then runs the frames.</summary>
+	public static void Step(int frames, float horizontal = 0, float vertical = 0, params string[] press)
+	{
+		Host.SetAxis("Horizontal", horizontal);
+		Host.SetAxis("Vertical", vertical);
+		Host.Press(press);
+		Host.Step(frames);
+	}
+
+	public static GameObject Find(string name)
+	{
+		return Host.Find(name)[0];
+	}
+
+	/// <summary>What the console printed since the last call.</summary>
+	public static string Output()
+	{
+		string text = Log.ToString();
+		Log.GetStringBuilder().Clear();
+		return text;
+	}
+}
+
+/// <summary>
+/// A subscriber that records the messages it gets.
+/// </summary>
+class Recorder : MonoBehaviour
+{
+	public string received = "";
+
+	void OnEvent() { received += "event;"; }
+	void OnValue(object value) { received += value + ";"; }
+}
