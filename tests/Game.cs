@@ -43,6 +43,12 @@ static class Game
 		return Host.Find(name)[0];
 	}
 
+	/// <summary>A private field of a script, read as the script sees it.</summary>
+	public static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+	}
+
 	/// <summary>What the console printed since the last call.</summary>
 	public static string Output()
 	{
