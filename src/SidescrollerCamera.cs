@@ -260,6 +260,7 @@ public class SidescrollerCamera : MonoBehaviour
 			Debug.Log("Switching to camera zone "+_activeCameraZones[0].name+" now.");
 			_cameraZoneDistance=_activeCameraZones[0].viewingDistance;
 			_cameraZonePosition=_activeCameraZones[0].viewingPosition;
+			_cameraZoneFixPosition=_activeCameraZones[0].fixViewingPosition;
 		}
 	}
 	

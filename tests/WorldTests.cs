@@ -97,11 +97,9 @@ public class WorldTests
 	public void OfTwoOverlappingCameraZonesTheOneEnteredFirstHoldsTheCameraUntilItIsLeft()
 	{
 		Game.Load("BedLevel");
-		// BedLevel has one camera zone (x 56..62, camera at (59, 4), 12 away); a second one overlaps its right part.
+		// BedLevel has one camera zone (x 56..62, camera at (59, 4), 12 away); a second one, following at 20, overlaps its right part.
 		CameraZone second = Make.Block("Second Camera Zone", new Vector3(60, 0, -2), new Vector3(68, 4, 1), 0, true).AddComponent<CameraZone>();
 		second.viewingDistance = 20;
-		second.fixViewingPosition = true;
-		second.viewingPosition = new Vector2(66, 8);
 		Game.Step(600);
 		Game.Step(1080, 1);
 		Game.Step(260);
@@ -113,7 +111,7 @@ public class WorldTests
 		Game.Step(60, 1);
 		Assert.InRange(At("Karlson").x, 62.6f, 63.4f);
 		Game.Step(200);
-		AssertNear(new Vector3(66, 8, -20), At("Main Camera"), 0.3f);
+		AssertNear(At("Karlson") + new Vector3(0, 2, -20), At("Main Camera"), 0.3f);
 	}
 
 	[Fact]
