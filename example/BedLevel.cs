@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The builder of BedLevel: three depth levels laid out along x. Level 0 is the path at z = 0 (ground top y = 0),
 /// level 1 lies behind it at z = 20 (top y = -8), level 2 at the bottom (top y = -20). The toys stand behind the
-/// path at z = 2.5, where Karlson's merge ray (+z) finds them. Where each thing stands: notes/example-readme.md.
+/// path at z = 2.5, where Karlson's merge ray (+z) finds them. Where each thing stands: README.md.
 /// </summary>
 public static class BedLevel
 {
