@@ -64,11 +64,6 @@ public static class Program
 		}
 	}
 
-	static string Format(Vector3 v)
-	{
-		return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", v.x, v.y, v.z);
-	}
-
 	/// <summary>[frame F] Scene, and in BedLevel the current character, its position and level.</summary>
 	static void Status()
 	{
@@ -79,7 +74,7 @@ public static class Program
 			{
 				Puppeteer puppeteer = go.GetComponent<Puppeteer>();
 				if (puppeteer != null && puppeteer.puppetObject != null)
-					status += " " + puppeteer.puppetObject.name + " " + Format(puppeteer.puppetObject.transform.position) + " level " + puppeteer.currentLevel;
+					status += " " + puppeteer.puppetObject.name + " " + puppeteer.puppetObject.transform.position + " level " + puppeteer.currentLevel;
 			}
 		}
 		if (Host.QuitRequested)
@@ -97,7 +92,7 @@ public static class Program
 			List<string> parts = new List<string>();
 			parts.Add(go.active ? "active" : "inactive");
 			if (go.transform.localScale != Vector3.one)
-				parts.Add("scale " + Format(go.transform.localScale));
+				parts.Add("scale " + go.transform.localScale);
 			Animation animation = go.GetComponent<Animation>();
 			if (animation != null)
 			{
@@ -107,17 +102,14 @@ public static class Program
 						clips.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1:F2}/{2:F2}s", clip, animation[clip].time, animation[clip].length));
 				parts.Add("clips [" + string.Join(", ", clips) + "]");
 			}
-			List<string> sounds = new List<string>(), particles = new List<string>(), disabled = new List<string>();
+			List<string> sounds = new List<string>(), disabled = new List<string>();
 			foreach (AudioSource source in go.GetComponents<AudioSource>())
 				if (source.isPlaying)
 					sounds.Add(source.clip.name + (source.volume != 1 ? string.Format(CultureInfo.InvariantCulture, " volume {0:F2}", source.volume) : "")
 						+ (source.pitch != 1 ? string.Format(CultureInfo.InvariantCulture, " pitch {0:F2}", source.pitch) : ""));
-			foreach (ParticleSystem system in go.GetComponents<ParticleSystem>())
-				if (system.isPlaying)
-					particles.Add(system.gameObject.name);
 			if (sounds.Count > 0)
 				parts.Add("sounds [" + string.Join(", ", sounds) + "]");
-			if (particles.Count > 0)
+			if (Array.Exists(go.GetComponents<ParticleSystem>(), system => system.isPlaying))
 				parts.Add("particles playing");
 			Camera camera = go.camera;
 			if (camera != null)
@@ -135,7 +127,7 @@ public static class Program
 				disabled.Add("Collider");
 			if (disabled.Count > 0)
 				parts.Add("disabled [" + string.Join(", ", disabled) + "]");
-			Console.WriteLine("show " + go.name + ": " + Format(go.transform.position) + " " + string.Join(", ", parts));
+			Console.WriteLine("show " + go.name + ": " + go.transform.position + " " + string.Join(", ", parts));
 		}
 	}
 }

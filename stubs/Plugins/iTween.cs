@@ -102,8 +102,7 @@ public class iTween : MonoBehaviour
 		tween._delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0f;
 		if (args.Contains("easeType"))
 		{
-			object ease = args["easeType"];
-			tween._easeType = ease is EaseType type ? type : (EaseType)Enum.Parse(typeof(EaseType), ease.ToString());
+			tween._easeType = (EaseType)args["easeType"];
 		}
 	}
 

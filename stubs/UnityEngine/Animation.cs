@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	public class AnimationEvent
 	{
@@ -99,19 +98,19 @@ namespace UnityEngine
 			state.weight = targetWeight;
 		}
 
-		/// <summary>Plays the state once the one playing on its layer ends (at once with QueueMode.PlayNow
-		/// or when nothing plays there).</summary>
-		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers)
+		/// <summary>Plays the state once the one playing on its layer ends (at once when nothing plays
+		/// there).</summary>
+		public AnimationState PlayQueued(string animation)
 		{
 			AnimationState state = this[animation];
-			if (queue == QueueMode.PlayNow || !LayerBusy(state.layer)) StartState(state);
+			if (!LayerBusy(state.layer)) StartState(state);
 			else queued.Add(state);
 			return state;
 		}
 
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers)
+		public AnimationState CrossFadeQueued(string animation)
 		{
-			return PlayQueued(animation, queue);
+			return PlayQueued(animation);
 		}
 
 		public void Stop()

@@ -19,7 +19,6 @@ namespace UnityEngine
 		private float _playedFor;
 
 		public float pitch = 1f, volume = 1f;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 
 		/// <summary>A blank one-second clip named after the object unless another is set.</summary>
@@ -40,7 +39,7 @@ namespace UnityEngine
 		internal void Advance(float dt)
 		{
 			_playedFor += dt;
-			if (isPlaying && !loop && _playedFor >= clip.length) isPlaying = false;
+			if (isPlaying && _playedFor >= clip.length) isPlaying = false;
 		}
 	}
 }

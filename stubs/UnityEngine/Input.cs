@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Escape = 27, P = 112 }
+	public enum KeyCode { Escape = 27, P = 112 }
 
 	public static class Input
 	{

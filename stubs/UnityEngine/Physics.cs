@@ -52,7 +52,6 @@ namespace UnityEngine
 		public Vector3 velocity = Vector3.zero;
 		public Vector3 angularVelocity = Vector3.zero;   // radians per second
 		public bool useGravity = true;
-		public bool isKinematic;
 		public float mass = 1f;
 		public RigidbodyConstraints constraints;
 
@@ -68,7 +67,6 @@ namespace UnityEngine
 
 		internal void Move(float dt)
 		{
-			if (isKinematic) return;
 			if (useGravity) velocity += Vector3.up * (-9.81f * dt);
 			velocity = Hold(velocity, RigidbodyConstraints.FreezePositionX);
 			angularVelocity = Hold(angularVelocity, RigidbodyConstraints.FreezeRotationX);
