@@ -78,7 +78,8 @@ public class WorldTests
 		Game.Step(430, 1);
 		Assert.Equal(-6, At("Karlson").x, 2);
 		Assert.True(Sounds("Main Camera", "earthquake") || Sounds("Main Camera", "earthquake 2"));
-		Game.Step(169);
+		// The first quake (7 s to 8.5 s) pushes the camera off at random; it is back at rest by 12 s.
+		Game.Step(289);
 		AssertNear(new Vector3(-6, 2, -7), At("Main Camera"), 0.3f);
 
 		Game.Output();
