@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +44,17 @@ static class Game
 	{
 		return Host.Find(name)[0];
 	}
+
+	public static Vector3 At(string name) { return Find(name).transform.position; }
+
+	public static bool Plays(string name, string clip) { return Find(name).animation.IsPlaying(clip); }
+
+	public static bool Sounds(string name, string clip)
+	{
+		return Find(name).GetComponents<AudioSource>().Any(source => source.isPlaying && source.clip.name == clip);
+	}
+
+	public static int Count(string text, string line) { return Regex.Matches(text, Regex.Escape(line)).Count; }
 
 	/// <summary>A private field of a script, read as the script sees it.</summary>
 	public static T Field<T>(object target, string name)

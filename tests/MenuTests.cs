@@ -1,13 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class MenuTests
 {
-	static bool Playing(string name, string clip)
-	{
-		return Game.Find(name).animation.IsPlaying(clip);
-	}
-
 	static void Press(string name)
 	{
 		Game.Step(1, 0, 0, name);
@@ -19,7 +15,7 @@ public class MenuTests
 		Game.Step(1, 0, vertical);
 		string selected = "";
 		foreach (string button in new[] { "Start Button", "Quit Button", "Presentation Button" })
-			if (Playing(button, "select"))
+			if (Plays(button, "select"))
 				selected += button;
 		Game.Step(30);
 		return selected;
@@ -30,17 +26,17 @@ public class MenuTests
 	{
 		Game.Load("MainMenu");
 		Game.Step(110);
-		Assert.False(Playing("Logo", "fadein"));
+		Assert.False(Plays("Logo", "fadein"));
 		Game.Step(20);
-		Assert.True(Playing("Logo", "fadein"));
+		Assert.True(Plays("Logo", "fadein"));
 
 		Press("Merge");
-		Assert.True(Playing("White Plane", "fadein") && Playing("Start Button", "fadein") && Playing("Presentation Button", "fadein"));
-		Assert.True(Playing("Start Button", "select"));
+		Assert.True(Plays("White Plane", "fadein") && Plays("Start Button", "fadein") && Plays("Presentation Button", "fadein"));
+		Assert.True(Plays("Start Button", "select"));
 		Game.Step(30);
 
 		Press("Special");   // on Start
-		Assert.True(Playing("Main Camera", "cameraFadeOut"));
+		Assert.True(Plays("Main Camera", "cameraFadeOut"));
 		Game.Step(50);
 		Assert.Equal("MainMenu", Host.SceneName);
 		Game.Step(11);
@@ -59,21 +55,21 @@ public class MenuTests
 		Assert.Equal("Presentation Button", Select(1));
 
 		Press("Merge");
-		Assert.True(Playing("Presentation Sheet 1", "fadein") && Playing("Start Button", "fadeout"));
+		Assert.True(Plays("Presentation Sheet 1", "fadein") && Plays("Start Button", "fadeout"));
 		Game.Step(30);
 		Game.Step(1, 1);
-		Assert.True(Playing("Presentation Sheet 2", "fadein") && Playing("Presentation Sheet 1", "fadeout"));
+		Assert.True(Plays("Presentation Sheet 2", "fadein") && Plays("Presentation Sheet 1", "fadeout"));
 		Game.Step(70, -1);
-		Assert.True(Playing("Presentation Sheet 1", "fadein") && Playing("Presentation Sheet 2", "fadeout"));
+		Assert.True(Plays("Presentation Sheet 1", "fadein") && Plays("Presentation Sheet 2", "fadeout"));
 
 		// each of the three closes the sheets; the same press does not open them again
 		foreach (string close in new[] { "Escape", "Merge", "Special" })
 		{
 			Press(close);
-			Assert.True(Playing("Presentation Sheet 1", "fadeout") && Playing("Start Button", "fadein"), close);
+			Assert.True(Plays("Presentation Sheet 1", "fadeout") && Plays("Start Button", "fadein"), close);
 			Game.Step(30);
 			Press("Merge");
-			Assert.True(Playing("Presentation Sheet 1", "fadein"), close);
+			Assert.True(Plays("Presentation Sheet 1", "fadein"), close);
 			Game.Step(30);
 		}
 		Press("Escape");

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class PlayerTests
 {
@@ -25,11 +26,6 @@ public class PlayerTests
 	{
 		Game.Step(1, direction);
 		Game.Step(45);
-	}
-
-	static Vector3 At(string name)
-	{
-		return Game.Find(name).transform.position;
 	}
 
 	static bool InputAllowed(Puppeteer puppeteer)

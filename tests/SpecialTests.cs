@@ -1,24 +1,12 @@
-using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// Jobs 9, 10, 11 and 23: the toys' specials, and the events at the ends of Karlson's clips.
 /// </summary>
 public class SpecialTests
 {
-	static Vector3 At(string name) { return Game.Find(name).transform.position; }
-
-	static bool Plays(string name, string clip) { return Game.Find(name).animation.IsPlaying(clip); }
-
-	static bool Sounds(string name, string clip)
-	{
-		return Game.Find(name).GetComponents<AudioSource>().Any(source => source.isPlaying && source.clip.name == clip);
-	}
-
-	static int Count(string text, string line) { return Regex.Matches(text, Regex.Escape(line)).Count; }
-
 	/// <summary>BedLevel after the intro: Karlson walks right for the frames given, then merges into the toy before him.</summary>
 	static void MergeAfterWalking(int frames)
 	{

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>
 /// Jobs 13 to 20: the camera, the music, the trigger zones and their reactions, the final event, the float zone,
@@ -11,17 +12,6 @@ using Xunit;
 /// </summary>
 public class WorldTests
 {
-	static Vector3 At(string name) { return Game.Find(name).transform.position; }
-
-	static bool Plays(string name, string clip) { return Game.Find(name).animation.IsPlaying(clip); }
-
-	static bool Sounds(string name, string clip)
-	{
-		return Game.Find(name).GetComponents<AudioSource>().Any(source => source.isPlaying && source.clip.name == clip);
-	}
-
-	static int Count(string text, string line) { return Regex.Matches(text, Regex.Escape(line)).Count; }
-
 	static void AssertNear(Vector3 expected, Vector3 actual, float margin)
 	{
 		Assert.True((expected - actual).magnitude < margin, "expected " + expected + ", was " + actual);
