@@ -21,7 +21,10 @@ public class CanBePickedUpOnTrigger : MonoBehaviour
 
         EventMessenger.Subscribe(this, EventTypes.TRIG_ACTIVATED, "OnTriggerActivated");
 
-        transportableProperties.GetComponent<TransportableProperties>();
+        if (!transportableProperties)
+        {
+            transportableProperties = GetComponent<TransportableProperties>();
+        }
     }
 
     private void OnTriggerActivated(GameObject activatedTrigger)

@@ -58,9 +58,11 @@ public class GUIOverlay : ImageEffectBase
 	
 	void OnDisable() 
 	{
-		// The hidden camera is not saved with the scene, so it is destroyed here.
+		// The hidden camera is not saved with the scene, so it is destroyed here, and the temporary
+		// texture goes back to the pool.
 		if (_guiTextureCamGameObject)
 			DestroyImmediate(_guiTextureCamGameObject);
+		CleanUpTextures();
 		base.OnDisable ();
 	}
 	

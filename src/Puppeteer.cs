@@ -302,10 +302,9 @@ public class Puppeteer : MonoBehaviour
                     // times the speed.
                     float moveDot = Vector3.Dot(variableRaycastHit.normal, (horizontalAxis < 0 ? Vector3.left : Vector3.right));
                     rigidbody.velocity = new Vector3(horizontalMove + (horizontalMove * moveDot), 0, 0);
-                    // The leftward case also needs a centre ground hit; the rightward case does
-                    // not. Input with an exact zero does not reach here because of the 0.1 dead
-                    // zone.
-                    okayToMove = (variableRaycastHit.collider && !collisionBlockedByTooHeight && !collisionBlockedByTooDeep && horizontalAxis < 0) || (!collisionBlockedByTooHeightRight && !collisionBlockedByTooDeepRight && horizontalAxis > 0);
+                    // Both directions also need a centre ground hit. Input with an exact zero does
+                    // not reach here because of the 0.1 dead zone.
+                    okayToMove = (variableRaycastHit.collider && !collisionBlockedByTooHeight && !collisionBlockedByTooDeep && horizontalAxis < 0) || (variableRaycastHit.collider && !collisionBlockedByTooHeightRight && !collisionBlockedByTooDeepRight && horizontalAxis > 0);
                 }
                 else
                 {

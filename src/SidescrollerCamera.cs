@@ -75,7 +75,8 @@ public class SidescrollerCamera : MonoBehaviour
 		if (enableEarthquakes)
 		{
 			_timeUntilNextQuake-=Time.deltaTime;
-			if (_timeUntilNextQuake<=0)
+			// A new quake waits until OnQuakeEnd has destroyed the one before it.
+			if (_timeUntilNextQuake<=0 && _quakeObject==null)
 			{
 				if (_firstQuake)
 				{

@@ -68,8 +68,13 @@ public class TransitionZone : MonoBehaviour
 
     private void OnCharacterChange(GameObject newCharacter)
     {
-        // Switching character while inside leaves _isEntered true; the old character's exit is
-        // then ignored.
+        // Switching character while inside counts as the old character leaving, so the new one's
+        // entry is seen.
+        if (_isEntered)
+        {
+            _isEntered = false;
+            EventMessenger.CastEvent(EventTypes.TRNZ_ONEXIT, this);
+        }
         _reactionObject = newCharacter;
     }
 }

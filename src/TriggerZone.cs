@@ -45,9 +45,9 @@ public class TriggerZone : MonoBehaviour
             {
                 foreach (GameObject reactionObject in reactionObjects)
                 {
-                    // The count is also required here, so a count of 0 blocks activation even when
-                    // unlimited.
-                    if (reactionObject == otherCollider.gameObject && numberOfPossibleEnterEvents > 0)
+                    // The count is checked again here, so a reaction object listed twice cannot use
+                    // up more than is left; unlimited triggers ignore the count.
+                    if (reactionObject == otherCollider.gameObject && (numberOfPossibleEnterEvents > 0 || !limitedNumberOfEnterEvents))
                     {
                         // With a limit of 2, the log shows 1 then 0, and further entries are
                         // ignored.
@@ -75,7 +75,7 @@ public class TriggerZone : MonoBehaviour
             {
                 foreach (GameObject reactionObject in reactionObjects)
                 {
-                    if (reactionObject == otherCollider.gameObject && numberOfPossibleStayEvents > 0)
+                    if (reactionObject == otherCollider.gameObject && (numberOfPossibleStayEvents > 0 || !limitedNumberOfStayEvents))
                     {
                         if (limitedNumberOfStayEvents)
                         {
@@ -101,7 +101,7 @@ public class TriggerZone : MonoBehaviour
             {
                 foreach (GameObject reactionObject in reactionObjects)
                 {
-                    if (reactionObject == otherCollider.gameObject && numberOfPossibleExitEvents > 0)
+                    if (reactionObject == otherCollider.gameObject && (numberOfPossibleExitEvents > 0 || !limitedNumberOfExitEvents))
                     {
                         if (limitedNumberOfExitEvents)
                         {

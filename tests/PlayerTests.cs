@@ -39,7 +39,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void KarlsonWalksAlongTheGroundStandsAtRestAndStopsBeforeAStepTooHigh()
+	public void KarlsonWalksAlongTheGroundStandsAtRestAndStopsBeforeAStepTooHighAndAGapNarrowerThanHim()
 	{
 		Begin();
 		Game.Step(60, 1);
@@ -52,6 +52,19 @@ public class PlayerTests
 		Assert.InRange(At("Karlson").x, -11.7f, -11.3f);
 		Assert.Equal(0, At("Karlson").y, 2);
 		Assert.Contains("\"CTRL_MOVE_TOOHIGH\" triggered with parameters \"Karlson", Game.Output());
+
+		// BedLevel's ground has no gap. Walking right, one 0.2 wide (Karlson is 1 wide) opens in every slab just ahead of his centre.
+		Game.Step(10, 1);
+		float x = At("Karlson").x;
+		foreach (string slab in new string[] { "Ground Level 0", "Ground Level 1", "Ground Level 2" })
+			foreach (GameObject block in Host.Find(slab)) block.layer = 0;
+		Make.Block("Left Of The Gap", new Vector3(-12, -1, -4), new Vector3(x + 0.1f, 0, 8), Constants.ENVIRONMENTLEVEL1_LAYER);
+		Make.Block("Right Of The Gap", new Vector3(x + 0.3f, -1, -4), new Vector3(0, 0, 8), Constants.ENVIRONMENTLEVEL1_LAYER);
+		for (int frame = 0; frame < 30; frame++)
+		{
+			Game.Step(1, 1);
+			Assert.InRange(At("Karlson").x, x, x + 0.1f);
+		}
 	}
 
 	[Fact]
