@@ -21,6 +21,13 @@ static class Game
 		Host.LoadScene(scene);
 	}
 
+	/// <summary>BedLevel with the intro over (input counts from here on).</summary>
+	public static void AfterTheIntro()
+	{
+		Load("BedLevel");
+		Step(600);
+	}
+
 	public static void Reset()
 	{
 		Log = new StringWriter();
@@ -43,6 +50,11 @@ static class Game
 	public static GameObject Find(string name)
 	{
 		return Host.Find(name)[0];
+	}
+
+	public static void AssertNear(Vector3 expected, Vector3 actual, float margin)
+	{
+		Assert.True((expected - actual).magnitude < margin, "expected " + expected + ", was " + actual);
 	}
 
 	public static Vector3 At(string name) { return Find(name).transform.position; }

@@ -7,8 +7,7 @@ public class PlayerTests
 	/// <summary>BedLevel after its intro (input counts from here on).</summary>
 	static Puppeteer Begin()
 	{
-		Game.Load("BedLevel");
-		Game.Step(600);
+		AfterTheIntro();
 		return Game.Find("Puppeteer").GetComponent<Puppeteer>();
 	}
 
@@ -31,11 +30,6 @@ public class PlayerTests
 	static bool InputAllowed(Puppeteer puppeteer)
 	{
 		return Game.Field<bool>(puppeteer, "_inputAllowed");
-	}
-
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True((expected - actual).magnitude < 0.3f, "expected " + expected + ", was " + actual);
 	}
 
 	[Fact]
@@ -147,7 +141,7 @@ public class PlayerTests
 		Assert.Equal(0, puppeteer.currentLevel);
 		Game.Step(230);
 		Assert.Equal(1, puppeteer.currentLevel);
-		Near(new Vector3(65, -8, 20), At("Karlson"));
+		AssertNear(new Vector3(65, -8, 20), At("Karlson"), 0.3f);
 		Assert.True(InputAllowed(puppeteer));
 
 		Game.Step(100, 1);
@@ -156,7 +150,7 @@ public class PlayerTests
 		Assert.False(InputAllowed(puppeteer));
 		Game.Step(300);
 		Assert.Equal(0, puppeteer.currentLevel);
-		Near(new Vector3(71, 0, 0), At("Karlson"));
+		AssertNear(new Vector3(71, 0, 0), At("Karlson"), 0.3f);
 		Assert.True(InputAllowed(puppeteer));
 	}
 
@@ -178,7 +172,7 @@ public class PlayerTests
 		Assert.True(Game.Find("Karlson Vanish").particleSystem.isPlaying);
 		Assert.Equal("Jack", puppeteer.puppetObject.name);
 		Assert.True(Game.Find("Jack Cat").active && !Game.Find("Jack Default").active);
-		Near(new Vector3(-3, 0, -0.5f), At("Jack"));
+		AssertNear(new Vector3(-3, 0, -0.5f), At("Jack"), 0.3f);
 		Game.Step(100);
 		Assert.Equal(1, Game.Find("Jack").transform.localScale.x, 2);
 		Assert.True(InputAllowed(puppeteer));
@@ -192,8 +186,8 @@ public class PlayerTests
 		Game.Step(1, 0, 0, "Merge");
 		Game.Step(80);
 		Assert.Equal("Karlson", puppeteer.puppetObject.name);
-		Near(new Vector3(-3, 0, -0.5f), At("Karlson"));
-		Near(new Vector3(-3, 0, 3), At("Jack"));
+		AssertNear(new Vector3(-3, 0, -0.5f), At("Karlson"), 0.3f);
+		AssertNear(new Vector3(-3, 0, 3), At("Jack"), 0.3f);
 		Assert.True(Game.Find("Karlson").animation.IsPlaying("unmerge"));
 		Assert.False(InputAllowed(puppeteer));
 		Game.Step(70);

@@ -10,8 +10,7 @@ public class SpecialTests
 	/// <summary>BedLevel after the intro: Karlson walks right for the frames given, then merges into the toy before him.</summary>
 	static void MergeAfterWalking(int frames)
 	{
-		Game.Load("BedLevel");
-		Game.Step(600);
+		AfterTheIntro();
 		Game.Step(frames, 1);
 		Game.Step(1, 0, 0, "Merge");
 		Game.Step(200);
@@ -63,8 +62,7 @@ public class SpecialTests
 	[Fact]
 	public void MrBCarriesTheBoxThatTheLeverMadePickableAndPushesItOffWhenHePutsItDown()
 	{
-		Game.Load("BedLevel");
-		Game.Step(600);
+		AfterTheIntro();
 		Game.Step(575, 1);
 		Game.Step(141, -1);
 		Game.Step(1, 0, 0, "Merge");
@@ -143,8 +141,7 @@ public class SpecialTests
 	[Fact]
 	public void KarlsonsMergeClipEndsWithHisVanishBurstAndTheEndOfHisUnmergeClipGivesInputBack()
 	{
-		Game.Load("BedLevel");
-		Game.Step(600);
+		AfterTheIntro();
 		Game.Step(56, 1);
 		Game.Output();
 		Game.Step(1, 0, 0, "Merge");

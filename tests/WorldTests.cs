@@ -12,18 +12,6 @@ using static Game;
 /// </summary>
 public class WorldTests
 {
-	static void AssertNear(Vector3 expected, Vector3 actual, float margin)
-	{
-		Assert.True((expected - actual).magnitude < margin, "expected " + expected + ", was " + actual);
-	}
-
-	/// <summary>BedLevel with the intro over.</summary>
-	static void AfterTheIntro()
-	{
-		Game.Load("BedLevel");
-		Game.Step(600);
-	}
-
 	/// <summary>From the start on level 0: right past Trigger C (its event holds Karlson 4 s), then down to level 1 at x 65.</summary>
 	static void GoDownToLevelOne()
 	{
