@@ -282,13 +282,13 @@ public class Puppeteer : MonoBehaviour
             }
 
             // STEP 5: Check to see if the object is on solid ground. This method of calculation will mainly be used for moving the player around based on control input.
-            RaycastHit variableRaycastHit;
+            RaycastHit raycastGround;
             // Main ground probe straight down from this object. The puppet is snapped onto the hit
             // point each frame.
-            Physics.Raycast(transform.position, Vector3.down, out variableRaycastHit, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel]);
+            Physics.Raycast(transform.position, Vector3.down, out raycastGround, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel]);
 
-            Debug.DrawLine(transform.position, variableRaycastHit.point, Color.blue);
-            Debug.DrawLine(variableRaycastHit.point, variableRaycastHit.point + (variableRaycastHit.normal * 3), Color.yellow);
+            Debug.DrawLine(transform.position, raycastGround.point, Color.blue);
+            Debug.DrawLine(raycastGround.point, raycastGround.point + (raycastGround.normal * 3), Color.yellow);
 
             if (Mathf.Abs(horizontalAxis) >= 0.1f || _pathMovementActive)
             {
@@ -300,11 +300,11 @@ public class Puppeteer : MonoBehaviour
                     // with slope. On a slope facing the way of travel (dot > 0) speed rises, and
                     // against it speed falls. A normal of (0.5, 0.87, 0) moving right gives 1.5
                     // times the speed.
-                    float moveDot = Vector3.Dot(variableRaycastHit.normal, (horizontalAxis < 0 ? Vector3.left : Vector3.right));
+                    float moveDot = Vector3.Dot(raycastGround.normal, (horizontalAxis < 0 ? Vector3.left : Vector3.right));
                     rigidbody.velocity = new Vector3(horizontalMove + (horizontalMove * moveDot), 0, 0);
                     // Both directions also need a centre ground hit. Input with an exact zero does
                     // not reach here because of the 0.1 dead zone.
-                    okayToMove = (variableRaycastHit.collider && !collisionBlockedByTooHeight && !collisionBlockedByTooDeep && horizontalAxis < 0) || (variableRaycastHit.collider && !collisionBlockedByTooHeightRight && !collisionBlockedByTooDeepRight && horizontalAxis > 0);
+                    okayToMove = (raycastGround.collider && !collisionBlockedByTooHeight && !collisionBlockedByTooDeep && horizontalAxis < 0) || (raycastGround.collider && !collisionBlockedByTooHeightRight && !collisionBlockedByTooDeepRight && horizontalAxis > 0);
                 }
                 else
                 {
@@ -316,7 +316,7 @@ public class Puppeteer : MonoBehaviour
 
                 if (okayToMove)
                 {
-                    puppetObject.transform.position = variableRaycastHit.point + _propertiesComponent.positionOffset;
+                    puppetObject.transform.position = raycastGround.point + _propertiesComponent.positionOffset;
                 }
                 else
                 {
@@ -349,17 +349,17 @@ public class Puppeteer : MonoBehaviour
             }
             else
             {
-                puppetObject.transform.position = variableRaycastHit.point + _propertiesComponent.positionOffset;
+                puppetObject.transform.position = raycastGround.point + _propertiesComponent.positionOffset;
                 rigidbody.velocity = Vector3.zero;
                 puppetObject.BroadcastMessage("AnimateStop");
             }
         }
         else if (_propertiesComponent && _propertiesComponent.movementMode == MoveMode.DISCRETE && !_jumpInProgress)
         {
-            RaycastHit variableRaycastHit;
+            RaycastHit raycastGround;
             // Discrete movement also hits colliders on the discrete-movement mask, so hops can
             // land on markers that continuous walking ignores.
-            Physics.Raycast(transform.position, Vector3.down, out variableRaycastHit, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
+            Physics.Raycast(transform.position, Vector3.down, out raycastGround, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
 
             if (Mathf.Abs(horizontalAxis) >= 0.1f || _pathMovementActive)
             {
@@ -374,17 +374,17 @@ public class Puppeteer : MonoBehaviour
                         // step back from that point toward the start until valid ground is found.
                         transform.Translate((horizontalAxis < 0 ? Vector3.left : Vector3.right) * _propertiesComponent.movementSpeed);
                     }
-                    Physics.Raycast(transform.position, Vector3.down, out variableRaycastHit, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
+                    Physics.Raycast(transform.position, Vector3.down, out raycastGround, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
 
-                    Debug.DrawLine(transform.position, variableRaycastHit.point, Color.blue);
-                    Debug.DrawLine(variableRaycastHit.point, variableRaycastHit.point + (variableRaycastHit.normal * 3), Color.yellow);
+                    Debug.DrawLine(transform.position, raycastGround.point, Color.blue);
+                    Debug.DrawLine(raycastGround.point, raycastGround.point + (raycastGround.normal * 3), Color.yellow);
 
                     bool consideredValidGround = false;
                     if (!_pathMovementActive)
                     {
                         // The landing spot is valid only if there is ground and its height is
                         // within maximumCrossableHeight of the puppet's current height.
-                        consideredValidGround = variableRaycastHit.collider && Mathf.Abs(puppetObject.transform.position.y - variableRaycastHit.point.y) <= _propertiesComponent.maximumCrossableHeight;
+                        consideredValidGround = raycastGround.collider && Mathf.Abs(puppetObject.transform.position.y - raycastGround.point.y) <= _propertiesComponent.maximumCrossableHeight;
                         float xPositionDistance = positionBeforeCollide.x - transform.position.x;
                         if (consideredValidGround)
                         {
@@ -395,7 +395,7 @@ public class Puppeteer : MonoBehaviour
                             // A spot is also rejected when the ground under either half-width edge
                             // differs from the centre by more than 0.5, which is treated as
                             // slanted or uneven.
-                            consideredValidGround = Mathf.Abs(raycastA.point.y - variableRaycastHit.point.y) <= 0.5f && Mathf.Abs(raycastB.point.y - variableRaycastHit.point.y) <= 0.5f;
+                            consideredValidGround = Mathf.Abs(raycastA.point.y - raycastGround.point.y) <= 0.5f && Mathf.Abs(raycastB.point.y - raycastGround.point.y) <= 0.5f;
 
                             Debug.DrawLine(new Vector3(transform.position.x - puppetObject.collider.bounds.extents.x, transform.position.y, transform.position.z), raycastA.point, consideredValidGround ? Color.white : Color.black, 3);
                             Debug.DrawLine(new Vector3(transform.position.x + puppetObject.collider.bounds.extents.x, transform.position.y, transform.position.z), raycastB.point, consideredValidGround ? Color.white : Color.black, 3);
@@ -417,9 +417,9 @@ public class Puppeteer : MonoBehaviour
                         // start position is restored.
                         while (!consideredValidGround && ((horizontalAxis < 0 && positionBeforeCollide.x > transform.position.x) || (horizontalAxis > 0 && positionBeforeCollide.x < transform.position.x)))
                         {
-                            Physics.Raycast(transform.position, Vector3.down, out variableRaycastHit, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
+                            Physics.Raycast(transform.position, Vector3.down, out raycastGround, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
 
-                            consideredValidGround = variableRaycastHit.collider && Mathf.Abs(puppetObject.transform.position.y - variableRaycastHit.point.y) <= _propertiesComponent.maximumCrossableHeight;
+                            consideredValidGround = raycastGround.collider && Mathf.Abs(puppetObject.transform.position.y - raycastGround.point.y) <= _propertiesComponent.maximumCrossableHeight;
 
                             // Check to see if the ground that the player's about to step on is slanted.
                             if (consideredValidGround)
@@ -429,13 +429,13 @@ public class Puppeteer : MonoBehaviour
                                 Physics.Raycast(new Vector3(transform.position.x + puppetObject.collider.bounds.extents.x, transform.position.y, transform.position.z), Vector3.down, out raycastB, float.PositiveInfinity, Constants.RAYCAST_COLLISION_MASK_ENVIRONMENT[currentLevel] | Constants.RAYCAST_COLLISION_MASK_DISCRETEMOVEMENTCOLLIDER);
 
 
-                                consideredValidGround = Mathf.Abs(raycastA.point.y - variableRaycastHit.point.y) <= 0.5f && Mathf.Abs(raycastB.point.y - variableRaycastHit.point.y) <= 0.5f;
+                                consideredValidGround = Mathf.Abs(raycastA.point.y - raycastGround.point.y) <= 0.5f && Mathf.Abs(raycastB.point.y - raycastGround.point.y) <= 0.5f;
 
                                 Debug.DrawLine(new Vector3(transform.position.x - puppetObject.collider.bounds.extents.x, transform.position.y, transform.position.z), raycastA.point, consideredValidGround ? Color.white : Color.black, 3);
                                 Debug.DrawLine(new Vector3(transform.position.x + puppetObject.collider.bounds.extents.x, transform.position.y, transform.position.z), raycastB.point, consideredValidGround ? Color.white : Color.black, 3);
                             }
 
-                            Debug.DrawLine(transform.position, variableRaycastHit.point, consideredValidGround ? Color.green : Color.red, 3);
+                            Debug.DrawLine(transform.position, raycastGround.point, consideredValidGround ? Color.green : Color.red, 3);
 
                             // Stepping back after each test means a valid result is found one step
                             // before the final position. The landing point used is the ray hit
@@ -457,16 +457,16 @@ public class Puppeteer : MonoBehaviour
                         // This object jumps to the landing x and z at once while the puppet is
                         // tweened there over 0.65 seconds, so the probes stay ahead of the
                         // animation.
-                        gameObject.transform.position = new Vector3(variableRaycastHit.point.x, Constants.MAXIMUM_LEVEL_HEIGHT[currentLevel], variableRaycastHit.point.z);
+                        gameObject.transform.position = new Vector3(raycastGround.point.x, Constants.MAXIMUM_LEVEL_HEIGHT[currentLevel], raycastGround.point.z);
                         Hashtable args = new Hashtable();
-                        args.Add("position", variableRaycastHit.point);
+                        args.Add("position", raycastGround.point);
                         args.Add("time", 0.65f);
                         args.Add("easeType", iTween.EaseType.easeInOutSine);
                         args.Add("oncomplete", "OnDiscreteMovementComplete");
                         args.Add("oncompletetarget", gameObject);
                         iTween.MoveTo(puppetObject, args);
                         
-                        MoveParameters moveParams = new MoveParameters(_pathMovementActive ? Vector2.right * _pathMovementPlayerInput : (Vector2.right * horizontalAxis) + (Vector2.up * verticalAxis), puppetObject.transform.position - _positionBefore, variableRaycastHit.point, currentLevel);
+                        MoveParameters moveParams = new MoveParameters(_pathMovementActive ? Vector2.right * _pathMovementPlayerInput : (Vector2.right * horizontalAxis) + (Vector2.up * verticalAxis), puppetObject.transform.position - _positionBefore, raycastGround.point, currentLevel);
                         puppetObject.BroadcastMessage("AnimateMove", moveParams);
                         _positionBefore = puppetObject.transform.position;
                     }
@@ -482,7 +482,7 @@ public class Puppeteer : MonoBehaviour
                 {
                     // Idle in discrete mode keeps the puppet glued to the ground. It is skipped
                     // during a hop so the tween is not overridden.
-                    puppetObject.transform.position = variableRaycastHit.point + _propertiesComponent.positionOffset;
+                    puppetObject.transform.position = raycastGround.point + _propertiesComponent.positionOffset;
                 }
             }
         }
@@ -582,7 +582,6 @@ public class Puppeteer : MonoBehaviour
         BoxCollider tempColl = tempObject.AddComponent<BoxCollider>();
         tempColl.size = puppetObject.collider.bounds.size;
         tempObject.transform.position = raycastGround.point + (Vector3.up * tempColl.extents.y);
-        Collider testCollider = tempColl;
         
         foreach (GameObject controlObject in controlObjects)
         {
@@ -590,7 +589,7 @@ public class Puppeteer : MonoBehaviour
             // the unmerge spot.
             if (controlObject != puppetObject && controlObject != _originalPuppetObject)
             {
-                if (testCollider.bounds.Intersects(controlObject.collider.bounds))
+                if (tempColl.bounds.Intersects(controlObject.collider.bounds))
                 {
                     Destroy(tempObject);
                     return true;
