@@ -35,7 +35,7 @@ public class JackAnimator : MonoBehaviour {
 			// iTween sends this message to the object when the tween ends, which chains the shrink
 			// into the regrow.
 			tweenArray.Add("oncomplete", "OnMergeTweenComplete");
-			tweenArray.Add("oncompleteparams", (object)targetObject);
+			tweenArray.Add("oncompleteparams", targetObject);
 			
 			iTween.ScaleTo(gameObject, tweenArray);	
 		}
@@ -45,7 +45,7 @@ public class JackAnimator : MonoBehaviour {
 		if(targetObject == gameObject) {
 			// Cast while the toy is at zero scale, before the 0.35 second delay, so listeners can
 			// swap the character while it is unseen.
-			EventMessenger.CastEvent(EventTypes.ANIM_GENERICTOY_MERGE_DISAPPEAR, (object)targetObject);
+			EventMessenger.CastEvent(EventTypes.ANIM_GENERICTOY_MERGE_DISAPPEAR, targetObject);
 			
 			
 			//change toy, then reappear with new toy
@@ -56,7 +56,7 @@ public class JackAnimator : MonoBehaviour {
 			tweenArray.Add("time", 1.2f);
 			tweenArray.Add("easeType", iTween.EaseType.easeOutElastic);
 			tweenArray.Add("oncomplete", "OnReappearTweenComplete");
-			tweenArray.Add("oncompleteparams", (object)targetObject);
+			tweenArray.Add("oncompleteparams", targetObject);
 				
 			iTween.ScaleTo(gameObject, tweenArray);
 		}
@@ -65,7 +65,7 @@ public class JackAnimator : MonoBehaviour {
 	void OnReappearTweenComplete(GameObject targetObject) {
 		if(targetObject == gameObject) {
 			// Merge end is cast only after the regrow finishes.
-			EventMessenger.CastEvent(EventTypes.ANIM_GENERICTOY_MERGE_END, (object)targetObject);
+			EventMessenger.CastEvent(EventTypes.ANIM_GENERICTOY_MERGE_END, targetObject);
 		}
 	}
 	
@@ -76,7 +76,7 @@ public class JackAnimator : MonoBehaviour {
 			tweenArray.Add("time", 1.2f);
 			tweenArray.Add("easeType", iTween.EaseType.easeInBack);
 			tweenArray.Add("oncomplete", "OnUnmergeTweenComplete");
-			tweenArray.Add("oncompleteparams", (object)targetObject);
+			tweenArray.Add("oncompleteparams", targetObject);
 			
 			iTween.ScaleTo(gameObject, tweenArray);
 		}
@@ -86,7 +86,7 @@ public class JackAnimator : MonoBehaviour {
 		if(targetObject == gameObject) {
 			// Unmerge end is cast at zero scale, before the regrow, and the regrow sends no
 			// completion event.
-			EventMessenger.CastEvent(EventTypes.ANIM_GENERICTOY_UNMERGE_END, (object)targetObject);
+			EventMessenger.CastEvent(EventTypes.ANIM_GENERICTOY_UNMERGE_END, targetObject);
 			
 			Hashtable tweenArray = new Hashtable();
 			tweenArray.Add("scale", Vector3.one);
