@@ -19,7 +19,7 @@ public class MusicController : MonoBehaviour {
 	/// <summary>
 	/// The seconds remaining until the next accent is played.
 	/// </summary>
-	private float _isPlayingForSeconds = 9.0f;
+	private float _secondsUntilNextAccent = 9.0f;
 	/// <summary>
 	/// The current level.
 	/// </summary>
@@ -39,10 +39,10 @@ public class MusicController : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		// PlayAccent resets the timer, so exactly one accent plays each time it runs out.
-		if(_isPlayingForSeconds <= 0.0f)
+		if(_secondsUntilNextAccent <= 0.0f)
 			PlayAccent();
 		else
-			_isPlayingForSeconds -= Time.deltaTime;
+			_secondsUntilNextAccent -= Time.deltaTime;
 	}
 
 	/// <summary>
@@ -59,7 +59,7 @@ public class MusicController : MonoBehaviour {
 		accentAudioSources[_currentAccent].Play();
 		// The next gap is the clip length plus 8 to 20 seconds. For example, a 3 second clip gives
 		// 11 to 23 seconds.
-		_isPlayingForSeconds = accentAudioSources[_currentAccent].clip.length + Random.Range(8f, 20f);
+		_secondsUntilNextAccent = accentAudioSources[_currentAccent].clip.length + Random.Range(8f, 20f);
 
 		// Higher levels cycle through fewer sources. For example, with 5 sources on level 2 only
 		// indices 0 to 2 are used.
@@ -71,13 +71,13 @@ public class MusicController : MonoBehaviour {
 	/// </summary>
 	void PlayHorrorAccent() {
 		// Fade out other accent first.
-		if(_isPlayingForSeconds > 0.0f)
+		if(_secondsUntilNextAccent > 0.0f)
 			animation.Play("Fade Out");
 
 		horrorAudioSource.Play();
 		// Shares the accent timer, so regular accents are postponed until this clip and its gap
 		// have passed.
-		_isPlayingForSeconds = horrorAudioSource.clip.length + Random.Range(5f, 15f);
+		_secondsUntilNextAccent = horrorAudioSource.clip.length + Random.Range(5f, 15f);
 	}
 
 	/// <summary>
