@@ -28,6 +28,15 @@ static class Game
 		Step(600);
 	}
 
+	/// <summary>BedLevel after the intro: Karlson walks right for the frames given, then merges into the toy before him.</summary>
+	public static void MergeAfterWalking(int frames)
+	{
+		AfterTheIntro();
+		Step(frames, 1);
+		Step(1, 0, 0, "Merge");
+		Step(200);
+	}
+
 	public static void Reset()
 	{
 		Log = new StringWriter();

@@ -14,11 +14,8 @@ public class PlayerTests
 	/// <summary>Karlson walks to Jack and merges; Jack is the character when this returns.</summary>
 	static Puppeteer MergeJack()
 	{
-		Puppeteer puppeteer = Begin();
-		Game.Step(56, 1);
-		Game.Step(1, 0, 0, "Merge");
-		Game.Step(200);
-		return puppeteer;
+		MergeAfterWalking(56);
+		return Game.Find("Puppeteer").GetComponent<Puppeteer>();
 	}
 
 	static void Hop(float direction)

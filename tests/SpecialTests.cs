@@ -7,15 +7,6 @@ using static Game;
 /// </summary>
 public class SpecialTests
 {
-	/// <summary>BedLevel after the intro: Karlson walks right for the frames given, then merges into the toy before him.</summary>
-	static void MergeAfterWalking(int frames)
-	{
-		AfterTheIntro();
-		Game.Step(frames, 1);
-		Game.Step(1, 0, 0, "Merge");
-		Game.Step(200);
-	}
-
 	/// <summary>Runs the frames one by one and gives the highest point the object reached.</summary>
 	static Vector3 Highest(string name, int frames)
 	{
